@@ -94,7 +94,7 @@ sealed class CopyThemeGallery : Window
 				var index = set * 6 + i;
 				CopyTheme theme = CopyThemes.All[index];
 				var card = new ThemedCard(
-					theme, labels, interactive: true) {
+					theme, labels, chrome: true) {
 					IsHitTestVisible = false
 				};
 				card.Update(Sample(format, theme, index));

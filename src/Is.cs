@@ -1,6 +1,6 @@
 namespace LorraTix.Launcher
 {
-    public enum LicenseState { NotConfigured, Trial, Active, Expired }
+    public enum LicenseState { NotConfigured, Trial, Active, Expired, PastDue, Unlicensed, Unavailable }
     /// <summary>
     /// Numbers are set explicitly, so reordering members leaves each layout's value unchanged.
     /// </summary>

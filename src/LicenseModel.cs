@@ -10,7 +10,7 @@ public sealed record LicenseInfo(
     bool NeverConnected = false,
     string? Email = null)
 {
-    public bool AllowsTransfers => State is LicenseState.Valid or LicenseState.Trialing or LicenseState.PastDue;
+    public bool AllowsTransfers => State is LicenseState.Active or LicenseState.Trial or LicenseState.PastDue;
 
     /// <summary>
     /// Unlicensed never requires sign-in; every other state does while Email is empty.

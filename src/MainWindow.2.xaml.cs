@@ -1,5 +1,7 @@
 using Microsoft.Win32;
+using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -11,6 +13,26 @@ namespace LorraTix.Launcher;
 
 public partial class MainWindow
 {
+    public ObservableCollection<TransferJob> Jobs { get; } = new();
+    private readonly List<LogEntry> _logEntries = new();
+    private string? _logLanguage;
+    private QueueJournal _queueJournal;
+    private bool _queueJournalBlocked;
+    // The engine run that control commands go to, and the queue job it is working on.
+    private Process? _engine;
+    private TransferJob? _activeJob;
+    private bool _running, _pauseRequested, _pauseAfterCurrent, _cancelAfterCurrent;
+    private volatile bool _cancelAcknowledged;
+    private int _success, _fail;
+    private double? _lastRealSpeed;
+    private long? _lastTransferredBytes, _progressTotalBytes;
+    private DateTimeOffset? _transferStarted;
+    private readonly Queue<double> _realSpeedHistory = new();
+    public double? LastTransferSeconds { get; private set; }
+    private CopyProgressWindow? _mini;
+    // Set while a paste runs only its own jobs; they count as approved.
+    private HashSet<TransferJob>? _runOnly;
+
     private async void Pause_Click(object sender, RoutedEventArgs e)
     {
         if (!_running || _pauseRequested || _cancelAfterCurrent) return;
@@ -486,4 +508,64 @@ public partial class MainWindow
         SuccessText.Text = L("موفق: ", "Completed: ") + _success;
         FailureText.Text = L("ناموفق: ", "Failed: ") + _fail;
     }
+    /// <summary>Elapsed time for the copy windows: "42 s" under a minute, then "m:ss" or "h:mm:ss".</summary>
+    public string FormatDuration(double seconds) => seconds < 60
+        ? string.Format(CultureInfo.InvariantCulture, L("{0} ثانیه", "{0} s"), Math.Max(0, (int)Math.Round(seconds)))
+        : TimeSpan.FromSeconds(seconds).ToString(seconds < 3600 ? @"m\:ss" : @"h\:mm\:ss", CultureInfo.InvariantCulture);
+
+    /// <summary>
+    /// The first free "name (2).ext", "name (3).ext"… beside path; a folder keeps its whole name
+    /// as the stem. Null when none up to 999 is free.
+    /// </summary>
+    private static string? FreeName(string path)
+    {
+        var folder = Path.GetDirectoryName(path) ?? "";
+        var extension = Directory.Exists(path) ? "" : Path.GetExtension(path);
+        var stem = Path.GetFileName(path)[..^extension.Length];
+        for (var n = 2; n < 1000; n++)
+        {
+            var candidate = Path.Combine(folder, $"{stem} ({n}){extension}");
+            if (!File.Exists(candidate) && !Directory.Exists(candidate)) return candidate;
+        }
+        return null;
+    }
+
+    private void RemoveCancelledLeftovers(string dest)
+    {
+        try
+        {
+            if (Directory.Exists(dest)) Directory.Delete(dest, true);
+            else if (File.Exists(dest)) File.Delete(dest);
+        }
+        catch (Exception exception) when (exception is IOException or UnauthorizedAccessException)
+        {
+            AddLog("حذف نشد: {0}", "Could not remove: {0}", dest);
+        }
+    }
+
+    // How long the finished job took, with its size and average rate when the engine reported bytes.
+    private void LogTransferTime(TransferJob job, string dest)
+    {
+        if (_transferStarted is not { } started) return;
+        var seconds = (DateTimeOffset.UtcNow - started).TotalSeconds;
+        LastTransferSeconds = seconds;
+        var name = Path.GetFileName(dest);
+        var took = FormatDuration(seconds);
+        if ((_progressTotalBytes ?? job.Size) is not ({ } bytes and > 0))
+        {
+            AddLog(job.Move ? "{0} در {1} منتقل شد" : "{0} در {1} کپی شد", job.Move ? "{0} moved in {1}" : "{0} copied in {1}", name, took);
+            return;
+        }
+        var mib = bytes / 1048576.0;
+        var rate = (mib / Math.Max(seconds, 0.001)).ToString("0.#", CultureInfo.InvariantCulture);
+        if (mib >= 1024)
+            AddLog(job.Move ? "{0} در {1} منتقل شد — {2} گیگابایت با {3} مگابایت بر ثانیه" : "{0} در {1} کپی شد — {2} گیگابایت با {3} مگابایت بر ثانیه",
+                job.Move ? "{0} moved in {1} — {2} GB at {3} MB/s" : "{0} copied in {1} — {2} GB at {3} MB/s", name, took, (mib / 1024).ToString("0.##", CultureInfo.InvariantCulture), rate);
+        else
+            AddLog(job.Move ? "{0} در {1} منتقل شد — {2} مگابایت با {3} مگابایت بر ثانیه" : "{0} در {1} کپی شد — {2} مگابایت با {3} مگابایت بر ثانیه",
+                job.Move ? "{0} moved in {1} — {2} MB at {3} MB/s" : "{0} copied in {1} — {2} MB at {3} MB/s", name, took, mib.ToString("0.#", CultureInfo.InvariantCulture), rate);
+    }
 }
+
+/// <summary>One log line: a managed message rendered in the current language, or a raw engine line.</summary>
+public sealed record LogEntry(DateTime Time, UiText.Message? Message, string? Raw);

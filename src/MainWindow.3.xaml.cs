@@ -10,6 +10,19 @@ namespace LorraTix.Launcher;
 
 public partial class MainWindow : ICopyProgress
 {
+    // The default copy window mirrors the queue's active transfer through these.
+    public bool ProgressCanCancel => _running && _activeJob is not null && !_cancelAfterCurrent;
+    public bool ProgressIndeterminate => ProgressBar.IsIndeterminate;
+    public double ProgressPercent => ProgressBar.Value;
+    public string ProgressBytes => BytesText.Text;
+    public string ProgressFile => _activeJob?.Source ?? "";
+    public string ProgressSpeed => SpeedText.Text;
+    public string ProgressEta => EtaText.Text;
+    public bool ProgressPaused => _pauseRequested;
+    // Null before anything is logged; the copy windows then show their own failure line.
+    public string ProgressMessage => LastMessage!;
+    public void CancelProgress() => Cancel_Click(this, new RoutedEventArgs());
+
     private void RefreshMeasuredStats()
     {
         // If a run has no start time yet, the previous text stays as it is.

@@ -7,6 +7,9 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using LorraTix.Launcher.DiskUtility;
 using System.Windows.Media.Imaging;
+using System.Windows.Threading;
+using System.IO;
+using System.Text.Json;
 
 namespace LorraTix.Launcher;
 
@@ -246,5 +249,290 @@ public partial class MainWindow : Window, ICopyProgress
         }
 
         menu.IsOpen = true;
+    }
+    // 0.05 is the flare term of the contrast ratio; the sidebar's width stays between these.
+    const double ScreenFractionStep = 0.05;
+    const double SidebarMinWidth = 180, SidebarMaxWidth = 360;
+
+    static readonly ThemePreset[] Presets =
+    [
+        new("01-blue", "آبی", "Blue", "#007AFF", "#0A84FF", true, "alpine"),
+        new("02-green", "سبز", "Green", "#34C759", "#30D158", true, "forest"),
+        new("03-orange", "نارنجی", "Orange", "#FF9500", "#FF9F0A", true, "desert"),
+        new("04-pink", "صورتی", "Pink", "#FF2D55", "#FF375F", true, "blossom"),
+        new("05-purple", "بنفش", "Purple", "#AF52DE", "#BF5AF2", true, "dusk"),
+        new("06-white", "سفید", "White", "#8E8E93", "#98989D", false, "snow"),
+    ];
+
+    LauncherSettings _draft = new();
+    readonly string _settingsFile = Path.Combine(Environment.GetEnvironmentVariable("APPDATA")
+        ?? Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LorraTix", "settings.json");
+    // Set until the constructor has synced the controls, so their change events write nothing back.
+    bool _loading = true;
+
+    public MainWindow()
+    {
+        InitializeComponent();
+        _queueJournal = new QueueJournal(Path.GetDirectoryName(_settingsFile));
+        string? unreadable = null;
+        try
+        {
+            if (File.Exists(_settingsFile)) _draft = JsonSerializer.Deserialize<LauncherSettings>(File.ReadAllText(_settingsFile)) ?? new();
+        }
+        catch (Exception error) when (error is IOException or UnauthorizedAccessException or JsonException)
+        {
+            // The file stays as it is until the user changes a setting.
+            unreadable = error.Message;
+        }
+
+        foreach (UiText.Language language in UiText.Languages) LanguageCombo.Items.Add(new ComboBoxItem());
+        foreach (ThemePreset preset in Presets)
+        {
+            ThemeCombo.Items.Add(new ComboBoxItem());
+            var swatch = new Button
+            {
+                Tag = ThemeDock.Children.Count, Width = 26, Height = 26, Margin = new Thickness(2), BorderThickness = new Thickness(2),
+                Background = ColorBrush(preset.Accent), FontFamily = (FontFamily)FindResource("Icons"), FontSize = 12
+            };
+            swatch.Click += (_, _) => ThemeCombo.SelectedIndex = (int)swatch.Tag;
+            ThemeDock.Children.Add(swatch);
+        }
+        foreach (string style in CopyProgressWindow.Styles) CopyWindowCombo.Items.Add(new ComboBoxItem());
+        LanguageCombo.SelectedIndex = Array.FindIndex(UiText.Languages, l => l.Code == _draft.Language);
+        ThemeCombo.SelectedIndex = Math.Max(0, Array.FindIndex(Presets, p => p.Id == _draft.Design));
+        CopyWindowCombo.SelectedIndex = Array.IndexOf(CopyProgressWindow.Styles, _draft.CopyWindowStyle);
+        ModeCombo.SelectedIndex = _draft.TransferMode switch { "turbo" => 1, "verified-turbo" => 2, _ => 0 };
+        VerifyCheck.IsChecked = _draft.VerifyByDefault;
+        NightCheck.IsChecked = _draft.Mode == "dark";
+        WallpaperCheck.IsChecked = _draft.WallpaperEnabled;
+        GlowCheck.IsChecked = _draft.GlowEnabled;
+        CompactCheck.IsChecked = _draft.Compact;
+        SoundCheck.IsChecked = _draft.SoundEnabled;
+        OpacitySlider.Value = _draft.Opacity;
+        _loading = false;
+
+        // The brushes exist before the language pass reaches UpdateLicenseUi.
+        ApplyTheme();
+        ApplyLanguage();
+        SyncTransferOptions();
+        BuildSystemCard();
+        InitLicense();
+        UpdateLicenseUi();
+        RestoreQueue();
+        var stats = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+        stats.Tick += (_, _) => RefreshMeasuredStats();
+        stats.Start();
+        RefreshMeasuredStats();
+        if (unreadable is not null)
+            AddLog("تنظیمات قبلی خوانده نشد و دست‌نخورده ماند: {0}", "Previous settings cannot be read and are left unchanged: {0}", unreadable);
+        AddLog("LorraTix آماده است. نسخهٔ مهندسی بدون امضا.", "LorraTix is ready. Unsigned engineering build.");
+        Closing += (_, _) => { PersistQueue(); SaveSettings(); };
+    }
+
+    string L(string fa, string en) => UiText.Text(_draft.Language, fa, en);
+
+    // Keeps a path or number left to right inside a right-to-left line.
+    string Ltr(string text) => IsRtlUi ? "\u202A" + text + "\u202C" : text;
+
+    public bool IsRtlUi => UiText.IsRightToLeft(_draft.Language);
+
+    static SolidColorBrush ColorBrush(string hex) => new((Color)ColorConverter.ConvertFromString(hex));
+
+    static double ClampSidebarWidth(double width) => Math.Clamp(width, SidebarMinWidth, SidebarMaxWidth);
+
+    static IEnumerable<DependencyObject> LogicalDescendants(DependencyObject root)
+    {
+        foreach (DependencyObject child in LogicalTreeHelper.GetChildren(root).OfType<DependencyObject>())
+        {
+            yield return child;
+            foreach (DependencyObject descendant in LogicalDescendants(child)) yield return descendant;
+        }
+    }
+
+    void UpdateResponsiveViewport()
+    {
+        Sidebar.LayoutTransform = new ScaleTransform(_draft.PanelZoom, _draft.PanelZoom);
+        if (_draft.WindowScreenFraction > 0) Width = SystemParameters.PrimaryScreenWidth * _draft.WindowScreenFraction;
+    }
+
+    void ShowFront()
+    {
+        if (WindowState == WindowState.Minimized) WindowState = WindowState.Normal;
+        Show();
+        Activate();
+    }
+
+    public void ShowFromMini() => ShowFront();
+
+    void SaveSettings()
+    {
+        try
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(_settingsFile)!);
+            File.WriteAllText(_settingsFile, JsonSerializer.Serialize(_draft, new JsonSerializerOptions { WriteIndented = true }));
+            SettingsState.Text = L("✓ تنظیمات ذخیره شد.", "✓ Settings saved.");
+        }
+        catch (Exception error) when (error is IOException or UnauthorizedAccessException)
+        {
+            SettingsState.Text = string.Format(L("ذخیرهٔ تنظیمات ناموفق بود: {0}", "Saving settings failed: {0}"), error.Message);
+        }
+    }
+
+    // Theme combo, swatches, night mode, wallpaper, shadows, compact sidebar, sounds and opacity.
+    void Appearance_Changed(object sender, RoutedEventArgs e)
+    {
+        if (_loading) return;
+        _draft.Design = Presets[Math.Clamp(ThemeCombo.SelectedIndex, 0, Presets.Length - 1)].Id;
+        _draft.Mode = NightCheck.IsChecked == true ? "dark" : "light";
+        _draft.WallpaperEnabled = WallpaperCheck.IsChecked == true;
+        _draft.GlowEnabled = GlowCheck.IsChecked == true;
+        _draft.Compact = CompactCheck.IsChecked == true;
+        _draft.SoundEnabled = SoundCheck.IsChecked == true;
+        _draft.Opacity = Math.Round(OpacitySlider.Value);
+        ApplyTheme();
+        SaveSettings();
+    }
+
+    void LanguageCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (_loading || LanguageCombo.SelectedIndex < 0) return;
+        _draft.Language = UiText.Languages[LanguageCombo.SelectedIndex].Code;
+        ApplyLanguage();
+        ApplyTheme();
+        SaveSettings();
+    }
+
+    void ModeCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (_loading) return;
+        _draft.TransferMode = ModeCombo.SelectedIndex switch { 1 => "turbo", 2 => "verified-turbo", _ => "fast" };
+        _draft.ModeChosenByUser = true;
+        SaveSettings();
+        BuildSystemCard();
+    }
+
+    void VerifyCheck_Click(object sender, RoutedEventArgs e)
+    {
+        _draft.VerifyByDefault = VerifyCheck.IsChecked == true;
+        SaveSettings();
+    }
+
+    void SidebarSplitter_DragCompleted(object sender, DragCompletedEventArgs e)
+    {
+        _draft.SidebarPanelWidth = ClampSidebarWidth(SidebarWidth.ActualWidth);
+        SaveSettings();
+    }
+
+    void CopyWindowCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+        if (_loading || CopyWindowCombo.SelectedIndex < 0) return;
+        _draft.CopyWindowStyle = CopyProgressWindow.Styles[CopyWindowCombo.SelectedIndex];
+        SaveSettings();
+    }
+
+    void Gallery_Click(object sender, RoutedEventArgs e)
+    {
+        new CopyThemeGallery(this, L, _draft.CopyWindowStyle, style =>
+        {
+            _draft.CopyWindowStyle = style;
+            _loading = true;
+            // A theme is none of the simple styles, so the combo then shows no choice.
+            CopyWindowCombo.SelectedIndex = Array.IndexOf(CopyProgressWindow.Styles, style);
+            _loading = false;
+            SaveSettings();
+            var (fa, en) = CopyThemes.Find(style) is { } theme ? (theme.Fa, theme.En) : CopyProgressWindow.StyleName(style);
+            AddLog("قالب پنجرهٔ کپی انتخاب شد: {0}", "Copy window theme selected: {0}", L(fa, en));
+        }).Show();
+    }
+
+    // Every label of the window, in the interface language.
+    void ApplyLanguage()
+    {
+        FlowDirection = IsRtlUi ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+        foreach ((object target, string fa, string en) in new (object, string, string)[]
+        {
+            (HeroSubtitle, "انتقال سریع و تأییدشدهٔ فایل", "Fast, verified file transfer"),
+            (AppearanceHeader, "ظاهر", "Appearance"), (LanguageLabel, "زبان", "Language"),
+            (ThemeLabel, "رنگ قالب", "Theme colour"), (NightCheck, "حالت شب", "Night mode"),
+            (WallpaperCheck, "تصویر پس‌زمینه", "Background image"), (GlowCheck, "سایهٔ کارت‌ها", "Card shadows"),
+            (CompactCheck, "نوار کناری فشرده", "Compact sidebar"), (SoundCheck, "صداهای هشدار", "Alert sounds"),
+            (OpacityLabel, "شفافیت پنجره", "Window opacity"), (CopyWindowLabel, "پنجرهٔ کپی", "Copy window"),
+            (GalleryButton, "گالری ۳۶ قالب…", "Gallery of 36 themes…"),
+            (HeaderLicenseButton, "وارد کردن لایسنس", "Enter licence"),
+            (SourceHeader, "مبدأ — فایل‌ها و پوشه‌ها", "Source — files and folders"), (AddDriveButton, "افزودن درایو", "Add drive"),
+            (DestinationHeader, "مقصد — محل ذخیره", "Destination — save location"),
+            (CopyButton, "کپی سریع", "Fast copy"), (MoveButton, "انتقال سریع", "Fast move"), (StartButton, "شروع صف", "Start queue"),
+            (PauseButton, "مکث پس از فایل", "Pause after file"), (ResumeButton, "ادامه", "Resume"),
+            (CancelButton, "لغو پس از فایل", "Cancel after file"), (AnalyzeButton, "تحلیل مسیر", "Analyze path"),
+            (CompareButton, "مقایسه", "Compare"), (ModeLabel, "حالت انتقال", "Transfer mode"),
+            (VerifyCheck, "بررسی فایل‌ها پس از انتقال", "Check files after transfer"), (HashLabel, "تأیید با", "Verify with"),
+            (SkipErrorsCheck, "رد کردن فایل‌های دارای خطا", "Skip files with errors"),
+            (ReconnectCheck, "انتظار برای اتصال دوباره (۱۰ دقیقه)", "Wait for reconnect (10 min)"),
+            (HtmlReportCheck, "ذخیرهٔ گزارش انتقال (HTML)", "Save transfer report (HTML)"),
+            (CreateChecksumButton, "ساخت فایل چک‌سام…", "Create checksum file…"),
+            (VerifyChecksumButton, "تأیید با فایل چک‌سام…", "Verify with checksum file…"),
+            (ProgressHeader, "پیشرفت انتقال", "Transfer progress"), (SpeedLabel, "سرعت", "Speed"),
+            (BytesLabel, "منتقل‌شده", "Transferred"), (ElapsedLabel, "زمان سپری‌شده", "Elapsed"),
+            (EtaLabel, "زمان باقی‌مانده", "Time remaining"), (StatsHeader, "آمار و فضای ذخیره", "Statistics & storage"),
+            (QueueHeader, "صف انتقال", "Transfer queue"), (RetryButton, "بازگرداندن انتخاب‌شده به صف", "Requeue selected"),
+            (RemoveButton, "حذف انتخاب‌شده", "Remove selected"), (LogHeader, "گزارش رویدادها", "Activity log"),
+            (SaveReportButton, "ذخیرهٔ گزارش", "Save report"), (ClearLogButton, "پاک کردن نمایش", "Clear display"),
+            (SignInTitle, "ورود به LorraTix", "Sign in to LorraTix"),
+            (SignInPrompt, "برای استفاده از LorraTix با حساب Google خود وارد شوید.", "Sign in with your Google account to use LorraTix."),
+            (SignInGoogleButton, "ادامه با Google", "Continue with Google"),
+            (ModeCombo.Items[0], "سریع", "Fast"), (ModeCombo.Items[1], "توربو", "Turbo"), (ModeCombo.Items[2], "توربوی تأییدشده", "Verified turbo"),
+            (QueueGrid.Columns[0], "مبدأ", "Source"), (QueueGrid.Columns[1], "عملیات", "Operation"), (QueueGrid.Columns[2], "وضعیت", "Status"),
+            (QueueGrid.Columns[3], "اندازه", "Size"), (QueueGrid.Columns[4], "پیشرفت", "Progress"),
+        })
+        {
+            string text = L(fa, en);
+            if (target is TextBlock block) block.Text = text;
+            else if (target is ContentControl control) control.Content = text;
+            else if (target is DataGridColumn column) column.Header = text;
+        }
+        SidebarExpandButton.ToolTip = L("نمایش کامل نوار کناری", "Show the full sidebar");
+        LanguageButton.ToolTip = L("زبان", "Language");
+        for (int i = 0; i < UiText.Languages.Length; i++) ((ComboBoxItem)LanguageCombo.Items[i]).Content = UiText.LanguageName(_draft.Language, UiText.Languages[i]);
+        for (int i = 0; i < Presets.Length; i++) ((ComboBoxItem)ThemeCombo.Items[i]).Content = L(Presets[i].Name, Presets[i].NameEn);
+        for (int i = 0; i < CopyProgressWindow.Styles.Length; i++)
+        {
+            var (fa, en) = CopyProgressWindow.StyleName(CopyProgressWindow.Styles[i]);
+            ((ComboBoxItem)CopyWindowCombo.Items[i]).Content = L(fa, en);
+        }
+        if (!_running) CurrentState.Text = SidebarTransferState.Text = L("آماده", "Ready");
+        foreach (TransferJob job in Jobs) job.SetDisplayLanguage(_draft.Language);
+        UpdateQueueTotals();
+        RefreshMeasuredStats();
+        BuildSystemCard();
+        if (_logLanguage != _draft.Language) RenderAllLog();
+        UpdateLicenseUi();
+    }
+
+    // The hardware and the transfer settings in use, each marked when chosen automatically.
+    void BuildSystemCard()
+    {
+        string auto = " " + L("(خودکار)", "(auto)");
+        bool hardwareSha = System.Runtime.Intrinsics.Arm.Sha256.IsSupported
+            || (System.Runtime.Intrinsics.X86.X86Base.IsSupported && (System.Runtime.Intrinsics.X86.X86Base.CpuId(7, 0).Ebx & (1 << 29)) != 0);
+        string mode = _draft.TransferMode switch
+        {
+            "turbo" => L("توربو", "Turbo"), "verified-turbo" => L("توربوی تأییدشده", "Verified turbo"), _ => L("سریع", "Fast")
+        };
+        string disk = SystemDisk.Describe();
+        DriveSummary.Text = L("دیسک سیستم", "System disk") + ": " + Ltr(disk);
+        SystemCard.Children.Clear();
+        SystemCard.Children.Add(new TextBlock { Text = L("این کامپیوتر", "This computer"), FontWeight = FontWeights.SemiBold });
+        foreach ((string label, string value) in new[]
+        {
+            (L("پردازنده", "Processor") + " — " + L("رشته‌ها", "Threads"), Environment.ProcessorCount.ToString()),
+            (L("SHA-256 سخت‌افزاری", "Hardware SHA-256"), hardwareSha ? L("بله", "Yes") : L("خیر", "No")),
+            (L("حافظه", "Memory"), Ltr($"{GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / 1_073_741_824d:0.#} GiB")),
+            (L("دیسک سیستم", "System disk"), Ltr(disk)),
+            (L("حالت انتقال", "Transfer mode"), mode + (_draft.ModeChosenByUser ? "" : auto)),
+            (L("تأیید", "Verification"), _draft.HashAlgorithm.ToUpperInvariant() + (_draft.HashChosenByUser ? "" : auto)),
+        })
+        {
+            SystemCard.Children.Add(new TextBlock { Text = label + ": " + value, TextWrapping = TextWrapping.Wrap });
+        }
     }
 }

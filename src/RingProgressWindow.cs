@@ -1,3 +1,4 @@
+using System.IO;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
@@ -8,6 +9,7 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using MediaBrush = System.Windows.Media.Brush;
 using TextBox = System.Windows.Controls.TextBox;
+using Path = System.Windows.Shapes.Path;
 
 namespace LorraTix.Launcher;
 
