@@ -155,22 +155,7 @@ internal sealed class ClassicProgressWindow : CopyProgressWindow
         _header.Inlines.Add(_l(" به ", " to "));
         _header.Inlines.Add(Place(Leaf(destination)));
         _header.ToolTip = destination;
-        var list = _sources.ToList();
-        // Unreadable files are skipped, so the total can fall short of the real size.
-        Task.Run(() =>
-        {
-            long total = 0;
-            foreach (var s in list)
-                try
-                {
-                    if (File.Exists(s)) total += new FileInfo(s).Length;
-                    else if (Directory.Exists(s))
-                        foreach (var f in Directory.EnumerateFiles(s, "*", new EnumerationOptions { RecurseSubdirectories = true, IgnoreInaccessible = true }))
-                            try { total += new FileInfo(f).Length; } catch (IOException) { } catch (UnauthorizedAccessException) { }
-                }
-                catch (Exception) { }
-            return total;
-        }).ContinueWith(t => Dispatcher.BeginInvoke(() => { _total = t.Result; Mirror(); }), TaskScheduler.Default);
+        CountBytesAsync(sources).ContinueWith(t => Dispatcher.BeginInvoke(() => { _total = t.Result; Mirror(); }), TaskScheduler.Default);
         Mirror();
     }
 

@@ -1,5 +1,6 @@
 namespace LorraTix.Launcher;
 
+using System.IO;
 using System.Windows;
 
 /// <summary>پنجرهٔ پیشرفت کپی — همهٔ ظاهرهای قابل انتخاب، یک رابط واحد.</summary>
@@ -21,6 +22,28 @@ abstract class CopyProgressWindow : Window
 		bool move, IReadOnlyList<string> sources,
 		string destination);
 	public abstract void Finish(bool failed);
+
+	/// <summary>
+	/// The sources' byte total, counted off the UI thread. Unreadable files are skipped, so the
+	/// total can fall short of the real size.
+	/// </summary>
+	protected static Task<long> CountBytesAsync(IReadOnlyList<string> sources)
+	{
+		var list = sources.ToList();
+		return Task.Run(() => {
+			long total = 0;
+			foreach (var s in list)
+				try {
+					if (File.Exists(s))
+						total += new FileInfo(s).Length;
+					else if (Directory.Exists(s))
+						foreach (var f in Directory.EnumerateFiles(s, "*", new EnumerationOptions { RecurseSubdirectories = true, IgnoreInaccessible = true }))
+							try { total += new FileInfo(f).Length; } catch (IOException) { } catch (UnauthorizedAccessException) { }
+				}
+				catch (Exception) { }
+			return total;
+		});
+	}
 
 	/// <summary>نام نمایشی هر ظاهر به فارسی و انگلیسی.</summary>
 	public static (string Fa, string En) StyleName(

@@ -341,7 +341,7 @@ public static class ToneWave
     private static byte[] Render(double seconds, double peak, params Note[] notes)
     {
         // 1.15 s at 44100 Hz gives 50715 samples.
-        int samples = (int)(seconds * SampleRate);
+        int samples = (int)Math.Round(seconds * SampleRate);
         double[] values = new double[samples];
         // The tiny floor keeps the normalization from dividing by zero on silence.
         double max = 0.000000001;

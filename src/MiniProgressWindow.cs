@@ -140,22 +140,7 @@ internal sealed class MiniProgressWindow : CopyProgressWindow
         var name = Path.GetFileName(destination.TrimEnd('\\'));
         _destination = string.IsNullOrEmpty(name) ? destination : name;
         ToolTip = _l("مقصد: ", "Destination: ") + destination;
-        var list = sources.ToList();
-        // Unreadable files are skipped, so the total can fall short of the real size.
-        Task.Run(() =>
-        {
-            long total = 0;
-            foreach (var s in list)
-                try
-                {
-                    if (File.Exists(s)) total += new FileInfo(s).Length;
-                    else if (Directory.Exists(s))
-                        foreach (var f in Directory.EnumerateFiles(s, "*", new EnumerationOptions { RecurseSubdirectories = true, IgnoreInaccessible = true }))
-                            try { total += new FileInfo(f).Length; } catch (IOException) { } catch (UnauthorizedAccessException) { }
-                }
-                catch (Exception) { }
-            return total;
-        }).ContinueWith(t => Dispatcher.BeginInvoke(() => { _total = t.Result; Mirror(); }), TaskScheduler.Default);
+        CountBytesAsync(sources).ContinueWith(t => Dispatcher.BeginInvoke(() => { _total = t.Result; Mirror(); }), TaskScheduler.Default);
         Mirror();
     }
 
