@@ -18,7 +18,7 @@ internal sealed class ClassicProgressWindow : CopyProgressWindow
     private readonly ICopyProgress _src;
     private readonly Func<string, string, string> _l;
     private readonly CopyFormat _f;
-    private readonly DispatcherTimer _timer = new() { Interval = TimeSpan.FromMilliseconds(200) };
+    private readonly DispatcherTimer _timer;
     private readonly TextBlock _header = new() { TextWrapping = TextWrapping.Wrap }, _heading = new(), _speed = new(),
         _name = new(), _remaining = new(), _items = new(), _toggleText = new(), _toggleGlyph = new();
     private readonly ProgressBar _bar = new() { Height = 16, Maximum = 100, Margin = new Thickness(0, 10, 0, 0) };
@@ -72,20 +72,7 @@ internal sealed class ClassicProgressWindow : CopyProgressWindow
         body.Children.Add(Footer());
         Content = body;
 
-        // The height comes from SizeToContent and is known only after layout.
-        Loaded += (_, _) =>
-        {
-            var work = SystemParameters.WorkArea;
-            Left = work.Right - ActualWidth;
-            Top = StackedTop(work.Bottom - ActualHeight);
-        };
-        // More details makes the window taller; it is lifted so it stays above the taskbar.
-        SizeChanged += (_, _) => { if (IsLoaded) Top = StackedTop(Top); };
-        _timer.Tick += (_, _) => Mirror();
-        Closed += (_, _) => _timer.Stop();
-        // One pass now, so the figures show before the first tick.
-        Mirror();
-        _timer.Start();
+        _timer = Mirroring(Mirror);
     }
 
     private static void Row(Grid grid, int row, string label, TextBlock value)

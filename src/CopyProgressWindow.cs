@@ -2,6 +2,7 @@ namespace LorraTix.Launcher;
 
 using System.IO;
 using System.Windows;
+using System.Windows.Threading;
 
 /// <summary>پنجرهٔ پیشرفت کپی — همهٔ ظاهرهای قابل انتخاب، یک رابط واحد.</summary>
 abstract class CopyProgressWindow : Window
@@ -22,6 +23,27 @@ abstract class CopyProgressWindow : Window
 		bool move, IReadOnlyList<string> sources,
 		string destination);
 	public abstract void Finish(bool failed);
+
+	/// <summary>
+	/// Places the window bottom right, above the taskbar and the copy windows opened before it,
+	/// once layout has sized it and again whenever it grows; then runs mirror now and every 200 ms
+	/// until the window closes.
+	/// </summary>
+	protected DispatcherTimer Mirroring(Action mirror)
+	{
+		Loaded += (_, _) => {
+			var work = SystemParameters.WorkArea;
+			Left = work.Right - ActualWidth;
+			Top = StackedTop(work.Bottom - ActualHeight);
+		};
+		SizeChanged += (_, _) => { if (IsLoaded) Top = StackedTop(Top); };
+		var timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(200) };
+		timer.Tick += (_, _) => mirror();
+		Closed += (_, _) => timer.Stop();
+		mirror();
+		timer.Start();
+		return timer;
+	}
 
 	/// <summary>
 	/// The sources' byte total, counted off the UI thread. Unreadable files are skipped, so the

@@ -17,7 +17,7 @@ internal sealed class MiniProgressWindow : CopyProgressWindow
     private readonly ICopyProgress _src;
     private readonly Func<string, string, string> _l;
     private readonly CopyFormat _f;
-    private readonly DispatcherTimer _timer = new() { Interval = TimeSpan.FromMilliseconds(200) };
+    private readonly DispatcherTimer _timer;
     private readonly TextBlock _title = new(), _file = new(), _percent = new(), _sizes = new(), _stats = new();
     private readonly ProgressBar _bar = new() { Height = 6, Maximum = 100, Margin = new Thickness(0, 8, 0, 6) };
     private readonly Button _cancel = new() { MinWidth = 84, Padding = new Thickness(12, 3, 12, 3) };
@@ -88,20 +88,7 @@ internal sealed class MiniProgressWindow : CopyProgressWindow
         body.MouseLeftButtonDown += (_, e) => { if (e.ButtonState == MouseButtonState.Pressed) try { DragMove(); } catch (InvalidOperationException) { } };
         Content = body;
 
-        // The height comes from SizeToContent and is known only after layout.
-        Loaded += (_, _) =>
-        {
-            var work = SystemParameters.WorkArea;
-            Left = work.Right - ActualWidth;
-            Top = StackedTop(work.Bottom - ActualHeight);
-        };
-        // A wrapped failure message makes the strip taller; it is lifted so it stays above the taskbar.
-        SizeChanged += (_, _) => { if (IsLoaded) Top = StackedTop(Top); };
-        _timer.Tick += (_, _) => Mirror();
-        Closed += (_, _) => _timer.Stop();
-        // One pass now, so the figures show before the first tick.
-        Mirror();
-        _timer.Start();
+        _timer = Mirroring(Mirror);
     }
 
     private UIElement TitleRow()
