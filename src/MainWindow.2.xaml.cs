@@ -242,7 +242,7 @@ public partial class MainWindow
     {
         var only = _runOnly;
         if (_running) return;
-        if (!_license!.Current.AllowsTransfers) { TransferBlockedByLicense(); return; }
+        if (!_license!.Current.AllowsTransfers) { _mini?.Close(); ShowFront(); TransferBlockedByLicense(); return; }
         if (_license.Current.NeedsSignIn)
         {
             _mini?.Close();

@@ -316,8 +316,12 @@ public partial class MainWindow : Window, ICopyProgress
         ApplyLanguage();
         SyncTransferOptions();
         BuildSystemCard();
+        // The dot's tooltip reads both texts, which ApplyTheme ran before.
+        UpdateSidebarStatusDot();
         InitLicense();
         UpdateLicenseUi();
+        // Jobs start in Persian; each one that enters the queue shows in the interface language.
+        Jobs.CollectionChanged += (_, e) => { if (e.NewItems is not null) foreach (TransferJob job in e.NewItems) job.SetDisplayLanguage(_draft.Language); };
         RestoreQueue();
         var stats = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
         stats.Tick += (_, _) => RefreshMeasuredStats();
@@ -326,7 +330,8 @@ public partial class MainWindow : Window, ICopyProgress
         if (unreadable is not null)
             AddLog("تنظیمات قبلی خوانده نشد و دست‌نخورده ماند: {0}", "Previous settings cannot be read and are left unchanged: {0}", unreadable);
         AddLog("LorraTix آماده است. نسخهٔ مهندسی بدون امضا.", "LorraTix is ready. Unsigned engineering build.");
-        Closing += (_, _) => { PersistQueue(); SaveSettings(); };
+        // An unreadable settings file is not overwritten with the defaults; each change saves at once.
+        Closing += (_, _) => { PersistQueue(); if (unreadable is null) SaveSettings(); };
     }
 
     string L(string fa, string en) => UiText.Text(_draft.Language, fa, en);
