@@ -73,10 +73,11 @@ internal sealed class CopyFormat
             return (plain, plain);
         }
         string separator = Fa ? " از " : " / ";
-        // The progress line names the unit once, after the total; the title names it on both
-        // sides.
-        string progress = Size(done, false) + separator + Size(total);
-        return (progress, Size(done) + separator + Size(total));
+        string doneSize = Size(done), totalSize = Size(total);
+        // The progress line names the unit once, after the total, when both figures share it; a
+        // done figure in another unit (KB of GB) keeps its own. The title names it on both sides.
+        string progress = (doneSize.Split(' ')[^1] == totalSize.Split(' ')[^1] ? Size(done, false) : doneSize) + separator + totalSize;
+        return (progress, doneSize + separator + totalSize);
     }
 
     public string Rate(double mib)

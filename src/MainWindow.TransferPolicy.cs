@@ -70,8 +70,9 @@ public partial class MainWindow
         }
         var picker = new OpenFolderDialog { Title = L("پوشه‌ای که چک‌سام آن ساخته شود", "Choose a folder to checksum") };
         if (picker.ShowDialog(this) != true) return;
-        // Trailing separators are trimmed, so "D:\Data\" becomes "D:\Data".
-        var folder = picker.FolderName.TrimEnd('\\', '/');
+        // A trailing separator is trimmed, so "D:\Data\" becomes "D:\Data"; a drive root keeps its
+        // own, since a bare "D:" would name the drive's current folder.
+        var folder = Path.TrimEndingDirectorySeparator(picker.FolderName);
         var exitCode = await RunChecksumCommandAsync(["checksum", folder, "--algorithm", _draft.HashAlgorithm]);
         if (exitCode == 0) AddLog("فایل چک‌سام کنار پوشه ساخته شد: {0}", "Checksum file created next to the folder: {0}", folder);
         else AddLog("ساخت چک‌سام ناموفق بود (کد {0})", "Checksum operation failed (exit {0})", exitCode);

@@ -226,7 +226,7 @@ public static class Program
     private static int Checksum(string folder, string algorithm)
     {
         CheckAlgorithm(algorithm);
-        folder = Path.GetFullPath(folder).TrimEnd('\\', '/');
+        folder = Path.TrimEndingDirectorySeparator(Path.GetFullPath(folder));
         if (!Directory.Exists(folder)) throw new DirectoryNotFoundException($"folder not found: {folder}");
         var lines = Directory.EnumerateFiles(folder, "*", Walk)
             .Select(f => Path.GetRelativePath(folder, f).Replace('\\', '/'))
