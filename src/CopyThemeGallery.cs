@@ -46,22 +46,22 @@ sealed class CopyThemeGallery : Window
 		var header = new StackPanel {
 			Margin = new(24, 18, 24, 8)
 		};
-		var t1 = new TextBlock {
+		var heading = new TextBlock {
 			Text = Title, FontSize = 22,
 			FontWeight = FontWeights.Bold
 		};
-		t1.SetResourceReference(
+		heading.SetResourceReference(
 			TextBlock.ForegroundProperty, "Ink");
-		var t2 = new TextBlock {
+		var hint = new TextBlock {
 			Text = l(
 				"روی یک قالب بزن تا برای کپی‌های بعدی از اکسپلورر استفاده شود.",
 				"Click a theme to use it for the next copies from Explorer."),
 			Margin = new(0, 4, 0, 0)
 		};
-		t2.SetResourceReference(
+		hint.SetResourceReference(
 			TextBlock.ForegroundProperty, "DimInk");
-		header.Children.Add(t1);
-		header.Children.Add(t2);
+		header.Children.Add(heading);
+		header.Children.Add(hint);
 		DockPanel.SetDock(header, Dock.Top);
 		root.Children.Add(header);
 
@@ -148,17 +148,17 @@ sealed class CopyThemeGallery : Window
 
 	private static UIElement BasicPreview(string glyph)
 	{
-		var g = new TextBlock {
+		var icon = new TextBlock {
 			Text = glyph, FontSize = 40,
 			FontFamily = new("Segoe Fluent Icons, Segoe MDL2 Assets"),
 			HorizontalAlignment = HorizontalAlignment.Center,
 			VerticalAlignment = VerticalAlignment.Center
 		};
-		g.SetResourceReference(
+		icon.SetResourceReference(
 			TextBlock.ForegroundProperty, "Accent");
 		return new Grid {
 			Width = 330, Height = 150,
-			Children = { g }
+			Children = { icon }
 		};
 	}
 

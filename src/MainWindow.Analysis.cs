@@ -173,15 +173,15 @@ public partial class MainWindow : ICopyProgress
                 "No folder of the same name in the destination.");
         var missing = 0;
         var changed = 0;
-        var source_files = 0;
+        var sourceFiles = 0;
         var links = 0;
         // Folders are walked depth-first from a stack. Reparse points are counted as links and
         // never followed, whether they are files or folders.
-        var queue = new Stack<string>();
-        queue.Push(src);
-        while (queue.Count > 0)
+        var pending = new Stack<string>();
+        pending.Push(src);
+        while (pending.Count > 0)
         {
-            foreach (var path in Directory.EnumerateFileSystemEntries(queue.Pop()))
+            foreach (var path in Directory.EnumerateFileSystemEntries(pending.Pop()))
             {
                 var attributes = File.GetAttributes(path);
                 if ((attributes & FileAttributes.ReparsePoint) != 0)
@@ -191,10 +191,10 @@ public partial class MainWindow : ICopyProgress
                 }
                 if ((attributes & FileAttributes.Directory) != 0)
                 {
-                    queue.Push(path);
+                    pending.Push(path);
                     continue;
                 }
-                source_files++;
+                sourceFiles++;
                 // Each source file maps to the same relative path under the destination's
                 // same-named folder.
                 var relative = Path.GetRelativePath(src, path);
@@ -210,7 +210,7 @@ public partial class MainWindow : ICopyProgress
         return new UiText.Message(
             $"مقایسهٔ متادیتا: {{0}} فایل، {{1}} فایل مفقود، {{2}} تفاوت اندازه، {{3}} پیوند ردشده؛ SHA-256 محاسبه نشده است.",
             $"Metadata compare: {{0}} files, {{1}} missing, {{2}} size differences, {{3}} links skipped; SHA-256 not computed.",
-            source_files,
+            sourceFiles,
             missing,
             changed,
             links);

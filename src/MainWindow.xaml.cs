@@ -33,8 +33,8 @@ public partial class MainWindow : Window, ICopyProgress
     {
         double la = Luminance(a), lb = Luminance(b);
         // The larger luminance always goes on top, so the order of the arguments does not matter.
-        // ScreenFractionStep is added to both terms.
-        return (Math.Max(la, lb) + ScreenFractionStep) / (Math.Min(la, lb) + ScreenFractionStep);
+        // ContrastFlare is added to both terms.
+        return (Math.Max(la, lb) + ContrastFlare) / (Math.Min(la, lb) + ContrastFlare);
     }
 
     // Shifts `colour` toward black in small steps until its contrast with `text` reaches
@@ -100,12 +100,12 @@ public partial class MainWindow : Window, ICopyProgress
         ThemePreset preset = Presets[Math.Clamp(ThemeCombo.SelectedIndex, 0, Presets.Length - 1)];
         bool dark = _draft.Mode == "dark";
         Color white = Colors.White;
-        Color apple = (Color)ColorConverter.ConvertFromString(dark ? "#0A84FF" : "#007AFF");
-        Color brass = (Color)ColorConverter.ConvertFromString(dark ? preset.AccentDark : preset.Accent);
+        Color systemBlue = (Color)ColorConverter.ConvertFromString(dark ? "#0A84FF" : "#007AFF");
+        Color accent = (Color)ColorConverter.ConvertFromString(dark ? preset.AccentDark : preset.Accent);
         Color controlBg = dark ? Color.FromRgb(0x1C, 0x1C, 0x1E) : white;
         Color pageBg = dark
-            ? (preset.TintedPage ? Mix(Colors.Black, brass, 0.10) : Colors.Black)
-            : (preset.TintedPage ? Mix(white, brass, 0.08) : white);
+            ? (preset.TintedPage ? Mix(Colors.Black, accent, 0.10) : Colors.Black)
+            : (preset.TintedPage ? Mix(white, accent, 0.08) : white);
         Color labelColor = dark ? Color.FromRgb(0xF2, 0xF2, 0xF7) : Color.FromRgb(0x1C, 0x1C, 0x1E);
         Color dimColor = dark ? Color.FromRgb(0xAE, 0xAE, 0xB2) : Color.FromRgb(0x5B, 0x5B, 0x63);
         // Fill is a translucent blend of this grey over whatever lies below it.
@@ -113,33 +113,33 @@ public partial class MainWindow : Window, ICopyProgress
         Color separatorColor = dark ? Color.FromRgb(0x38, 0x38, 0x3A) : Color.FromRgb(0xDC, 0xDD, 0xE3);
         // An accent with at least 3:1 contrast against white is deepened to 4.6:1 and carries
         // white text. Any other accent keeps its colour and carries dark text.
-        bool accentOnWhite = ContrastRatio(brass, white) >= 3.0;
-        Color accentFill = accentOnWhite ? DeepenFor(brass, white, 4.6) : brass;
+        bool accentOnWhite = ContrastRatio(accent, white) >= 3.0;
+        Color accentFill = accentOnWhite ? DeepenFor(accent, white, 4.6) : accent;
         Color onAccentFill = accentOnWhite ? white : Color.FromRgb(0x1C, 0x1C, 0x1E);
         // The accent used as text is lightened against the dark card, or deepened against white to
         // the stricter 5.2:1.
-        Color accentText = dark ? LightenFor(brass, controlBg, 4.6) : DeepenFor(brass, white, 5.2);
+        Color accentText = dark ? LightenFor(accent, controlBg, 4.6) : DeepenFor(accent, white, 5.2);
         // The opacity percentage is clamped to 0.85–1.0, then multiplied by 0.90 when a wallpaper
         // is shown. For example, 100% with a wallpaper gives 0.90, an alpha of 230; 50% with a
         // wallpaper gives 0.765, an alpha of 195.
-        double wallpaperOpacity = Math.Clamp(_draft.Opacity / 100.0, 0.85, 1.0) *
-                                  (_draft.WallpaperEnabled ? 0.90 : 1.0);
-        Resources["PageBg"] = Solid(WithAlpha(pageBg, (byte)Math.Round(255.0 * wallpaperOpacity)));
+        double pageOpacity = Math.Clamp(_draft.Opacity / 100.0, 0.85, 1.0) *
+                             (_draft.WallpaperEnabled ? 0.90 : 1.0);
+        Resources["PageBg"] = Solid(WithAlpha(pageBg, (byte)Math.Round(255.0 * pageOpacity)));
         Resources["PageSolid"] = Solid(pageBg);
         Resources["CardBg"] = Solid(controlBg);
-        Resources["FrameStroke"] = Solid(apple);
-        Resources["CardStroke"] = Solid(dark ? WithAlpha(apple, 160) : Mix(apple, white, 0.45));
+        Resources["FrameStroke"] = Solid(systemBlue);
+        Resources["CardStroke"] = Solid(dark ? WithAlpha(systemBlue, 160) : Mix(systemBlue, white, 0.45));
         Resources["Ink"] = Solid(labelColor);
         Resources["DimInk"] = Solid(dimColor);
         Resources["Fill"] = Solid(WithAlpha(fillBlend, dark ? (byte)61 : (byte)31));
         Resources["FillStrong"] = Solid(WithAlpha(fillBlend, dark ? (byte)92 : (byte)51));
         Resources["Separator"] = Solid(separatorColor);
-        Resources["Accent"] = Solid(brass);
+        Resources["Accent"] = Solid(accent);
         Resources["AccentFill"] = Solid(accentFill);
         Resources["AccentText"] = Solid(accentText);
         Resources["OnAccent"] = Solid(onAccentFill);
         Resources["SegmentOn"] = Solid(dark ? Color.FromRgb(0x63, 0x63, 0x66) : white);
-        Resources["AccentSoft"] = Solid(WithAlpha(brass, dark ? (byte)56 : (byte)34));
+        Resources["AccentSoft"] = Solid(WithAlpha(accent, dark ? (byte)56 : (byte)34));
         Resources["SwitchOn"] = ColorBrush(dark ? "#30D158" : "#34C759");
         Resources["Success"] = ColorBrush(dark ? "#30D158" : "#1E7F3B");
         Resources["SuccessFill"] = ColorBrush(dark ? "#30D158" : "#34C759");
@@ -251,7 +251,7 @@ public partial class MainWindow : Window, ICopyProgress
         menu.IsOpen = true;
     }
     // 0.05 is the flare term of the contrast ratio; the sidebar's width stays between these.
-    const double ScreenFractionStep = 0.05;
+    const double ContrastFlare = 0.05;
     const double SidebarMinWidth = 180, SidebarMaxWidth = 360;
 
     static readonly ThemePreset[] Presets =

@@ -602,7 +602,7 @@ internal sealed class RingProgressWindow : CopyProgressWindow
                 // AccentColor keeps red in its low byte, green in the next and blue in the third,
                 // so the value is read byte by byte. In dark mode each channel moves a quarter of
                 // the way toward white, e.g. 0 → 63 and 200 → 213.
-                var color = System.Windows.Media.Color.FromRgb((byte)(value & 0xFF), (byte)((value >> 8) & 0xFF), (byte)((value >> Segments) & 0xFF));
+                var color = System.Windows.Media.Color.FromRgb((byte)(value & 0xFF), (byte)((value >> 8) & 0xFF), (byte)((value >> 16) & 0xFF));
                 return dark ? System.Windows.Media.Color.FromRgb((byte)(color.R + (255 - color.R) * 0.25), (byte)(color.G + (255 - color.G) * 0.25), (byte)(color.B + (255 - color.B) * 0.25)) : color;
             }
         }

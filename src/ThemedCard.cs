@@ -17,7 +17,7 @@ namespace LorraTix.Launcher;
 /// </summary>
 internal sealed class ThemedCard : Grid
 {
-    private const double Width0 = 540;
+    private const double CardWidth = 540;
 
     private readonly CopyTheme _t;
     private readonly CardLabels _labels;
@@ -69,7 +69,7 @@ internal sealed class ThemedCard : Grid
         _ink = Frozen(theme.Dark ? Colors.White : C("#1F2937"));
         _dim = Frozen(theme.Dark ? C("#CBD5E1") : C("#4B5563"));
 
-        Width = Width0;
+        Width = CardWidth;
         // The outer margin leaves room for the drop shadow (blur up to 26) and for ornaments
         // placed beyond the card's edges.
         Margin = new Thickness(22);
