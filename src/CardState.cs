@@ -18,4 +18,4 @@ internal sealed record CardState(
 	bool CanStop,
 	bool Done = false,
 	bool Failed = false,
-	string Message = null!);
+	string? Message = null);

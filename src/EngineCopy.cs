@@ -32,7 +32,7 @@ internal sealed class EngineCopy(string source) : ICopyProgress
     public string ProgressEta => _rate > 0 ? TimeSpan.FromSeconds(Math.Ceiling((_total - _copied) / (_rate * 1048576))).ToString("c") : "—";
     public bool ProgressPaused => false;
     // Null until the engine prints something other than progress; the copy windows then show their own failure line.
-    public string ProgressMessage { get; private set; } = null!;
+    public string? ProgressMessage { get; private set; }
 
     public void CancelProgress()
     {

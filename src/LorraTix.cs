@@ -318,12 +318,6 @@ internal sealed class ThemedProgressWindow : CopyProgressWindow
             close.Start();
         }
     }
-
-    private static void Press(Button button)
-    {
-        if (button.IsEnabled)
-            button.RaiseEvent(new RoutedEventArgs(Button.ClickEvent, button));
-    }
 }
 
 public static class ToneWave

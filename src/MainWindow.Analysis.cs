@@ -20,7 +20,7 @@ public partial class MainWindow : ICopyProgress
     public string ProgressEta => EtaText.Text;
     public bool ProgressPaused => _pauseRequested;
     // Null before anything is logged; the copy windows then show their own failure line.
-    public string ProgressMessage => LastMessage!;
+    public string? ProgressMessage => LastMessage;
     public void CancelProgress() => Cancel_Click(this, new RoutedEventArgs());
 
     private void RefreshMeasuredStats()
@@ -43,9 +43,7 @@ public partial class MainWindow : ICopyProgress
             Process.GetCurrentProcess().WorkingSet64 / 1_048_576d);
         MemoryText.Text = L(
             "حافظه برنامه: ",
-            "App memory: ") + (UiText.IsRightToLeft(_draft.Language)
-                ? Ltr($"{memory} MiB")
-                : $"{memory} MiB");
+            "App memory: ") + Ltr($"{memory} MiB");
         var destinationFree = "—";
         // Any failure while resolving the drive leaves the dash in place.
         try
@@ -58,9 +56,7 @@ public partial class MainWindow : ICopyProgress
                 {
                     var free = new DriveInfo(root).AvailableFreeSpace;
                     // 1,073,741,824 bytes per GiB, so 1,610,612,736 free bytes shows "1.5 GiB".
-                    destinationFree = $"{free / 1_073_741_824d:0.#} GiB";
-                    if (UiText.IsRightToLeft(_draft.Language))
-                        destinationFree = Ltr(destinationFree);
+                    destinationFree = Ltr($"{free / 1_073_741_824d:0.#} GiB");
                 }
             }
         }
@@ -205,11 +201,9 @@ public partial class MainWindow : ICopyProgress
                 else if (new FileInfo(path).Length != new FileInfo(destination).Length) changed++;
             }
         }
-        // The doubled braces in these interpolated strings produce literal {0} to {3}
-        // placeholders, filled from the four counts that follow.
         return new UiText.Message(
-            $"مقایسهٔ متادیتا: {{0}} فایل، {{1}} فایل مفقود، {{2}} تفاوت اندازه، {{3}} پیوند ردشده؛ SHA-256 محاسبه نشده است.",
-            $"Metadata compare: {{0}} files, {{1}} missing, {{2}} size differences, {{3}} links skipped; SHA-256 not computed.",
+            "مقایسهٔ متادیتا: {0} فایل، {1} فایل مفقود، {2} تفاوت اندازه، {3} پیوند ردشده؛ SHA-256 محاسبه نشده است.",
+            "Metadata compare: {0} files, {1} missing, {2} size differences, {3} links skipped; SHA-256 not computed.",
             sourceFiles,
             missing,
             changed,

@@ -58,7 +58,7 @@ public sealed class QueueJournal
         if (snapshot.Schema != CurrentSchema || snapshot.Jobs == null || snapshot.Jobs.Count > 10000)
             throw new InvalidDataException("Invalid queue snapshot");
         var document = JsonSerializer.SerializeToUtf8Bytes(snapshot, Options);
-        if ((long)document.Length > MaxDocumentBytes) throw new InvalidDataException("Queue journal would exceed maximum size");
+        if (document.Length > MaxDocumentBytes) throw new InvalidDataException("Queue journal would exceed maximum size");
         var directory = Path.GetDirectoryName(JournalPath);
         Directory.CreateDirectory(directory!);
         // A unique temp name plus CreateNew keeps concurrent saves from sharing one file.

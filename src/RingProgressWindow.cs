@@ -7,8 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using MediaBrush = System.Windows.Media.Brush;
-using TextBox = System.Windows.Controls.TextBox;
 using Path = System.Windows.Shapes.Path;
 
 namespace LorraTix.Launcher;
@@ -39,12 +37,12 @@ internal sealed class RingProgressWindow : CopyProgressWindow
     private readonly DateTime _start = DateTime.UtcNow;
     private long _totalBytes;
 
-    private MediaBrush Card => Solid(_dark ? "#262626" : "#FFFFFF");
-    private MediaBrush Ink => Solid(_dark ? "#FFFFFF" : "#1B1B1B");
-    private MediaBrush Dim => Solid(_dark ? "#BDBDBD" : "#5C5C5C");
-    private MediaBrush Line => Solid(_dark ? "#33FFFFFF" : "#1A000000");
-    private MediaBrush Panel => Solid(_dark ? "#0FFFFFFF" : "#08000000");
-    private MediaBrush Accent => Frozen(new SolidColorBrush(_accent));
+    private Brush Card => Solid(_dark ? "#262626" : "#FFFFFF");
+    private Brush Ink => Solid(_dark ? "#FFFFFF" : "#1B1B1B");
+    private Brush Dim => Solid(_dark ? "#BDBDBD" : "#5C5C5C");
+    private Brush Line => Solid(_dark ? "#33FFFFFF" : "#1A000000");
+    private Brush Panel => Solid(_dark ? "#0FFFFFFF" : "#08000000");
+    private Brush Accent => Frozen(new SolidColorBrush(_accent));
     /// <summary>
     /// Each channel is scaled to 78% for the darker end of the gradient, e.g. 200 → 156.
     /// </summary>
@@ -253,7 +251,7 @@ internal sealed class RingProgressWindow : CopyProgressWindow
         return grid;
     }
 
-    private static Path Segment(int index, MediaBrush brush)
+    private static Path Segment(int index, Brush brush)
     {
         // The arc runs along the middle of the stroke: radius 115 - 7 = 108 around the centre
         // (115, 115).
@@ -277,7 +275,7 @@ internal sealed class RingProgressWindow : CopyProgressWindow
         };
     }
 
-    private void Pill(Button button, TextBlock text, TextBlock glyph, string label, string icon, MediaBrush background, MediaBrush foreground, MediaBrush? border)
+    private void Pill(Button button, TextBlock text, TextBlock glyph, string label, string icon, Brush background, Brush foreground, Brush? border)
     {
         text.Text = label;
         text.FontSize = 14;
@@ -316,10 +314,10 @@ internal sealed class RingProgressWindow : CopyProgressWindow
         return b;
     }
 
-    private static TextBlock Glyph(string glyph, double size, MediaBrush brush)
+    private static TextBlock Glyph(string glyph, double size, Brush brush)
         => StyleGlyph(new TextBlock { Text = glyph }, size, brush);
 
-    private static TextBlock StyleGlyph(TextBlock block, double size, MediaBrush brush)
+    private static TextBlock StyleGlyph(TextBlock block, double size, Brush brush)
     {
         block.FontFamily = new FontFamily("Segoe Fluent Icons, Segoe MDL2 Assets");
         block.FontSize = size;
@@ -531,11 +529,6 @@ internal sealed class RingProgressWindow : CopyProgressWindow
     /// The embedding marks keep a path or file name left to right inside a right-to-left window.
     /// </summary>
     private string Ltr(string value) => FlowDirection == System.Windows.FlowDirection.RightToLeft ? "\u202A" + value + "\u202C" : value;
-
-    private static void Press(Button button)
-    {
-        if (button.IsEnabled) button.RaiseEvent(new RoutedEventArgs(Button.ClickEvent, button));
-    }
 
     public override void Finish(bool failed)
     {

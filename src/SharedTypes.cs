@@ -47,7 +47,7 @@ namespace LorraTix.Launcher
         string ProgressSpeed { get; }
         string ProgressEta { get; }
         bool ProgressPaused { get; }
-        string ProgressMessage { get; }
+        string? ProgressMessage { get; }
         void CancelProgress();
     }
 }

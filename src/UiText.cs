@@ -140,7 +140,7 @@ public static class UiText
 
     // In a right-to-left interface the timestamp is wrapped in left-to-right marks;
     // raw text is embedded left-to-right, other messages get a right-to-left mark.
-    public static string LogLine(string? code, System.DateTime time, string message, string? raw)
+    public static string LogLine(string? code, System.DateTime time, string? message, string? raw)
     {
         // Interpolation formats with the current culture, so ':' becomes that culture's time
         // separator; HH is the 24-hour clock. For example, 14:05:09 gives "[14:05:09]" under a
