@@ -42,7 +42,10 @@ public sealed record LauncherSettings
     /// <summary>Last hardware/route signature.</summary>
     public string? HardwareSignature { get; set; }
 
-    /// <summary>«hidden» (مخفی) or «compact» (فشرده) for the spawned copy window.</summary>
+    /// <summary>
+    /// The copy window's look: one of CopyProgressWindow.Styles, or a gallery theme saved as
+    /// "t:&lt;id&gt;".
+    /// </summary>
     public string CopyWindowStyle { get; set; } = "compact";
     public bool SkipErrors { get; set; }
     public bool WaitForReconnect { get; set; }

@@ -11,19 +11,19 @@ namespace LorraTix.Launcher
         /// Listed first, so default(CardDeco) and an unset field both mean no decoration.
         /// </summary>
         None,
-        /// <summary>구름 — 옆 방향으로 떠다니는 실루엣 여러 개.</summary>
+        /// <summary>Two cloud groups at the bottom corners.</summary>
         Clouds,
-        /// <summary>나뭇잎 — 잎자루가 달린 잎이 흩날림.</summary>
+        /// <summary>Two leaves, at the top-right and bottom-left corners.</summary>
         Leaves,
-        /// <summary>물결 — 출렁이는 파도 줄 여러 개(카드를 가로지름).</summary>
+        /// <summary>A wave band across the bottom of the card.</summary>
         Waves,
-        /// <summary>별 — 반짝이는 십자 별.</summary>
+        /// <summary>Small white stars scattered over the card.</summary>
         Stars,
-        /// <summary>물방울 — 위로 오르는 방울.</summary>
+        /// <summary>Outlined bubbles along both sides.</summary>
         Bubbles,
-        /// <summary>벚꽃잎 — 흩날리는 꽃잎.</summary>
+        /// <summary>Five-petal cherry blossoms near the corners.</summary>
         Sakura,
-        /// <summary>기울어진 줄무늬가 옆으로 흐름(레이싱 느낌).</summary>
+        /// <summary>Slanted stripes at the bottom right, for a racing look.</summary>
         Stripes,
     }
     /// <summary>
@@ -35,7 +35,7 @@ namespace LorraTix.Launcher
     /// </summary>
     enum RingKind { Arc, Segments, Ticks }
     /// <summary>
-    /// 파일 복사 진행 상태를 UI에 제공하는 읽기 전용 계약.
+    /// The figures of one running copy that a copy window mirrors, and the command that cancels it.
     /// </summary>
     internal interface ICopyProgress
     {

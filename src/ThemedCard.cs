@@ -12,8 +12,8 @@ using System.Windows.Threading;
 namespace LorraTix.Launcher;
 
 /// <summary>
-/// Tema görsel kimliğiyle çizilen kopyalama kartı. X/_/↗ yerleşikler yerine
-/// kart üstünde kendi düğmelerimiz durur.
+/// A copy card drawn in its theme's look. Its own close, minimize and open buttons sit on the
+/// card in place of the window's built-in ones.
 /// </summary>
 internal sealed class ThemedCard : Grid
 {
@@ -91,7 +91,7 @@ internal sealed class ThemedCard : Grid
         // content, and the background is only drawn to match it.
         Children.Add(new Canvas { Children = { _bg } });
         Children.Add(_deco);
-        // _bg kart alanına tam uymalı; boyut her oturtulduğunda çizim yenilenir.
+        // _bg must fit the card exactly, so it is redrawn whenever the size settles.
         SizeChanged += (_, _) => { DrawShape(); DrawDeco(); };
 
         var content = new StackPanel { Margin = new Thickness(24, 14, 22, 20) };
@@ -152,7 +152,7 @@ internal sealed class ThemedCard : Grid
         row.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
         row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-        // TitleTop'ta halka biraz küçülür.
+        // The ring is a little smaller in TitleTop.
         _ringSize = _t.Layout == CardLayout.TitleTop ? 104 : 150;
         row.Children.Add(Ring());
         var details = Details();
@@ -216,7 +216,7 @@ internal sealed class ThemedCard : Grid
                     Data = new PathGeometry([figure]),
                     Stroke = track,
                     StrokeThickness = stroke,
-                    // Tick'ler düz uçlu, segmentler yuvarlak uçlu.
+                    // Ticks have flat ends, segments round ones.
                     StrokeStartLineCap = _t.Ring == RingKind.Ticks ? PenLineCap.Flat : PenLineCap.Round,
                     StrokeEndLineCap = _t.Ring == RingKind.Ticks ? PenLineCap.Flat : PenLineCap.Round,
                 });
@@ -228,7 +228,8 @@ internal sealed class ThemedCard : Grid
 
         // The inner disc is 150 - 26 - 14 = 110 px, or 104 - 20 - 14 = 70 px in TitleTop.
         var inner = size - stroke * 2 - 14;
-        // Halkanın içi: koyu temada hafif karartma, açık temada yarı saydam beyaz.
+        // The inside of the ring: slightly darkened on dark themes, half-transparent white on
+        // light ones.
         _ring.Children.Add(new Ellipse
         {
             Width = inner,
@@ -317,8 +318,8 @@ internal sealed class ThemedCard : Grid
         }
         else
         {
-            // Dosya satırı (icon 16 + boşluk 8) altında hizalı dursun; NoFile'da
-            // satır yok, değer sola.
+            // Lined up under the file name (icon 16 + gap 8); NoFile has no file line, so the
+            // value starts at the left.
             _sizes.Foreground = _dim;
             _sizes.Margin = new Thickness(_t.Layout == CardLayout.NoFile ? 0 : 24, 4, 0, 0);
             if (_t.Layout == CardLayout.NoFile)
@@ -552,7 +553,7 @@ internal sealed class ThemedCard : Grid
             return;
         // Reseeded on every call so that each resize redraws the same pattern for a theme instead
         // of a new scatter.
-        var random = new Random(_t.Id.GetHashCode()); // deterministik dekorasyon
+        var random = new Random(_t.Id.GetHashCode());
         switch (_t.Deco)
         {
             case CardDeco.Clouds:
@@ -568,7 +569,7 @@ internal sealed class ThemedCard : Grid
                         }, bx + dx * scale, by + dy * scale);
                 break;
             case CardDeco.Leaves:
-                // En-boy oranı korunsun.
+                // Keeps the leaf's aspect ratio.
                 foreach (var (lx, ly, angle, d) in new[] { (w - 44, -8.0, 30.0, 46.0), (-12, h - 46, 200, 40) })
                     Add(new Path
                     {
