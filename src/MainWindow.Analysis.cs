@@ -1,10 +1,7 @@
 using System.Diagnostics;
 using System.IO;
-using System.Security.Principal;
 using System.Windows;
-using System.Text.Json;
 using System.Windows.Controls;
-using Microsoft.Win32;
 
 namespace LorraTix.Launcher;
 

@@ -1,10 +1,8 @@
-using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using LorraTix.Launcher.DiskUtility;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
