@@ -18,9 +18,9 @@ internal sealed class ThemedCard : Grid
 {
     private const double CardWidth = 540;
 
-    private readonly CopyTheme _t;
+    private readonly CopyTheme _theme;
     private readonly CardLabels _labels;
-    private readonly Color _p, _s, _stop;
+    private readonly Color _primary, _secondary, _stop;
     private readonly Brush _ink;
     private readonly Brush _dim;
 
@@ -60,10 +60,10 @@ internal sealed class ThemedCard : Grid
 
     public ThemedCard(CopyTheme theme, CardLabels labels, bool chrome = true)
     {
-        _t = theme;
+        _theme = theme;
         _labels = labels;
-        _p = C(theme.Primary);
-        _s = C(theme.Secondary);
+        _primary = C(theme.Primary);
+        _secondary = C(theme.Secondary);
         _stop = C(theme.Stop);
         _ink = Frozen(theme.Dark ? Colors.White : C("#1F2937"));
         _dim = Frozen(theme.Dark ? C("#CBD5E1") : C("#4B5563"));
@@ -76,11 +76,11 @@ internal sealed class ThemedCard : Grid
         _bg.Fill = new LinearGradientBrush(C(theme.Bg1), C(theme.Bg2), 45);
         // Glow themes get a near-opaque coloured border (alpha 230). Other themes get a faint one
         // (alpha 102).
-        _bg.Stroke = Frozen(Color.FromArgb((byte)(theme.Glow ? 230 : 102), _p.R, _p.G, _p.B));
+        _bg.Stroke = Frozen(Color.FromArgb((byte)(theme.Glow ? 230 : 102), _primary.R, _primary.G, _primary.B));
         _bg.StrokeThickness = theme.Glow ? 2 : 1.2;
         _bg.Effect = new DropShadowEffect
         {
-            Color = theme.Glow ? _p : Colors.Black,
+            Color = theme.Glow ? _primary : Colors.Black,
             BlurRadius = theme.Glow ? 26 : 22,
             ShadowDepth = theme.Glow ? 0 : 3,
             Direction = 270,
@@ -116,18 +116,18 @@ internal sealed class ThemedCard : Grid
             }
         }
 
-        var icon = Glyph("\uE896", 17, Frozen(_p));
+        var icon = Glyph("\uE896", 17, Frozen(_primary));
         _title.FontSize = 16;
         _title.FontWeight = FontWeights.Bold;
         _title.Foreground = _ink;
         _title.Margin = new Thickness(8, 0, 0, 0);
         _title.VerticalAlignment = VerticalAlignment.Center;
-        if (_t.Layout == CardLayout.TitleTop)
+        if (_theme.Layout == CardLayout.TitleTop)
         {
             // As the last child, the stacked icon and title are centred in the space left of the
             // window buttons.
             var stack = new StackPanel { HorizontalAlignment = HorizontalAlignment.Center };
-            var topIcon = Glyph("\uE896", 26, Frozen(_p));
+            var topIcon = Glyph("\uE896", 26, Frozen(_primary));
             stack.Children.Add(topIcon);
             _title.Margin = new Thickness(0, 2, 0, 0);
             _title.HorizontalAlignment = HorizontalAlignment.Center;
@@ -152,7 +152,7 @@ internal sealed class ThemedCard : Grid
         row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
         // The ring is a little smaller in TitleTop.
-        _ringSize = _t.Layout == CardLayout.TitleTop ? 104 : 150;
+        _ringSize = _theme.Layout == CardLayout.TitleTop ? 104 : 150;
         row.Children.Add(Ring());
         var details = Details();
         Grid.SetColumn(details, 1);
@@ -163,15 +163,15 @@ internal sealed class ThemedCard : Grid
     private UIElement Ring()
     {
         var size = _ringSize;
-        double stroke = _t.Layout == CardLayout.TitleTop ? 10 : 13;
+        double stroke = _theme.Layout == CardLayout.TitleTop ? 10 : 13;
         _ring.Width = _ring.Height = size;
         _ring.Margin = new Thickness(0, 0, 20, 0);
         _ring.VerticalAlignment = VerticalAlignment.Center;
 
         // The track alpha is 51 on dark themes and 38 on light ones, about 20% and 15%.
-        var track = Frozen(Color.FromArgb((byte)(_t.Dark ? 51 : 38), _p.R, _p.G, _p.B));
-        var gradient = new LinearGradientBrush(_p, _s, 45);
-        if (_t.Ring == RingKind.Arc)
+        var track = Frozen(Color.FromArgb((byte)(_theme.Dark ? 51 : 38), _primary.R, _primary.G, _primary.B));
+        var gradient = new LinearGradientBrush(_primary, _secondary, 45);
+        if (_theme.Ring == RingKind.Arc)
         {
             _ring.Children.Add(new Ellipse
             {
@@ -182,14 +182,14 @@ internal sealed class ThemedCard : Grid
             _arc.Stroke = gradient;
             _arc.StrokeThickness = stroke;
             _arc.StrokeStartLineCap = _arc.StrokeEndLineCap = PenLineCap.Round;
-            if (_t.Glow)
-                _arc.Effect = new DropShadowEffect { Color = _p, BlurRadius = 14, ShadowDepth = 0, Opacity = 0.9 };
+            if (_theme.Glow)
+                _arc.Effect = new DropShadowEffect { Color = _primary, BlurRadius = 14, ShadowDepth = 0, Opacity = 0.9 };
             _ring.Children.Add(_arc);
         }
         else
         {
             _segments.Width = _segments.Height = size;
-            var count = _t.Ring == RingKind.Ticks ? 40 : 18;
+            var count = _theme.Ring == RingKind.Ticks ? 40 : 18;
             var radius = (size - stroke) / 2;
             var center = size / 2;
             for (var i = 0; i < count; i++)
@@ -197,7 +197,7 @@ internal sealed class ThemedCard : Grid
                 // sweep is the angle left out between neighbouring pieces, and each piece spans
                 // step - sweep. Ticks use 40 × 9°, drawing 4.5° with 4.5° gaps. The other kind
                 // uses 18 × 20°, drawing 12° with 8° gaps, which the round caps then partly fill.
-                var sweep = _t.Ring == RingKind.Ticks ? 4.5 : 8.0;
+                var sweep = _theme.Ring == RingKind.Ticks ? 4.5 : 8.0;
                 var step = 360.0 / count;
                 // Angles are measured clockwise from the top, as in DrawRing, so piece i lights in
                 // order as the percent rises.
@@ -216,12 +216,12 @@ internal sealed class ThemedCard : Grid
                     Stroke = track,
                     StrokeThickness = stroke,
                     // Ticks have flat ends, segments round ones.
-                    StrokeStartLineCap = _t.Ring == RingKind.Ticks ? PenLineCap.Flat : PenLineCap.Round,
-                    StrokeEndLineCap = _t.Ring == RingKind.Ticks ? PenLineCap.Flat : PenLineCap.Round,
+                    StrokeStartLineCap = _theme.Ring == RingKind.Ticks ? PenLineCap.Flat : PenLineCap.Round,
+                    StrokeEndLineCap = _theme.Ring == RingKind.Ticks ? PenLineCap.Flat : PenLineCap.Round,
                 });
             }
-            if (_t.Glow)
-                _segments.Effect = new DropShadowEffect { Color = _p, BlurRadius = 12, ShadowDepth = 0, Opacity = 0.85 };
+            if (_theme.Glow)
+                _segments.Effect = new DropShadowEffect { Color = _primary, BlurRadius = 12, ShadowDepth = 0, Opacity = 0.85 };
             _ring.Children.Add(_segments);
         }
 
@@ -233,7 +233,7 @@ internal sealed class ThemedCard : Grid
         {
             Width = inner,
             Height = inner,
-            Fill = Frozen(_t.Dark ? Color.FromArgb(0x26, 0, 0, 0) : Color.FromArgb(0xB3, 0xFF, 0xFF, 0xFF)),
+            Fill = Frozen(_theme.Dark ? Color.FromArgb(0x26, 0, 0, 0) : Color.FromArgb(0xB3, 0xFF, 0xFF, 0xFF)),
         });
 
         var text = new StackPanel
@@ -243,7 +243,7 @@ internal sealed class ThemedCard : Grid
         };
         // A size of 0 leaves FontSize untouched. TitleTop never shows this icon, and PercentRight
         // sets 30 further down.
-        StyleGlyph(_ringIcon, _t.Layout == CardLayout.TitleTop ? 0 : 20, Frozen(_p));
+        StyleGlyph(_ringIcon, _theme.Layout == CardLayout.TitleTop ? 0 : 20, Frozen(_primary));
         _ringIcon.Text = "\uE896";
         _percent.FontWeight = FontWeights.Bold;
         _percent.Foreground = _ink;
@@ -256,7 +256,7 @@ internal sealed class ThemedCard : Grid
         // Keeps wrapped sizes inside the inner disc: two thirds of 150 is 99 px.
         _ringSub.MaxWidth = size * 0.66;
 
-        switch (_t.Layout)
+        switch (_theme.Layout)
         {
             case CardLayout.PercentRight:
                 _ringIcon.FontSize = 30;
@@ -290,10 +290,10 @@ internal sealed class ThemedCard : Grid
     {
         var stack = new StackPanel { VerticalAlignment = VerticalAlignment.Center };
 
-        if (_t.Layout != CardLayout.NoFile)
+        if (_theme.Layout != CardLayout.NoFile)
         {
             var fileRow = new DockPanel();
-            var fileIcon = Glyph("\uE8A5", 16, Frozen(_p));
+            var fileIcon = Glyph("\uE8A5", 16, Frozen(_primary));
             fileIcon.Margin = new Thickness(0, 0, 8, 0);
             DockPanel.SetDock(fileIcon, Dock.Left);
             fileRow.Children.Add(fileIcon);
@@ -306,11 +306,11 @@ internal sealed class ThemedCard : Grid
             stack.Children.Add(fileRow);
         }
 
-        if (_t.Layout == CardLayout.PercentRight)
+        if (_theme.Layout == CardLayout.PercentRight)
         {
             _bigPercent.FontSize = 30;
             _bigPercent.FontWeight = FontWeights.Bold;
-            _bigPercent.Foreground = new LinearGradientBrush(_p, _s, 0);
+            _bigPercent.Foreground = new LinearGradientBrush(_primary, _secondary, 0);
             _bigPercent.HorizontalAlignment = HorizontalAlignment.Right;
             _bigPercent.Margin = new Thickness(0, 2, 0, 0);
             stack.Children.Add(_bigPercent);
@@ -320,8 +320,8 @@ internal sealed class ThemedCard : Grid
             // Lined up under the file name (icon 16 + gap 8); NoFile has no file line, so the
             // value starts at the left.
             _sizes.Foreground = _dim;
-            _sizes.Margin = new Thickness(_t.Layout == CardLayout.NoFile ? 0 : 24, 4, 0, 0);
-            if (_t.Layout == CardLayout.NoFile)
+            _sizes.Margin = new Thickness(_theme.Layout == CardLayout.NoFile ? 0 : 24, 4, 0, 0);
+            if (_theme.Layout == CardLayout.NoFile)
             {
                 _sizes.FontSize = 15;
                 _sizes.FontWeight = FontWeights.SemiBold;
@@ -334,13 +334,13 @@ internal sealed class ThemedCard : Grid
         _bar.Children.Add(new Border
         {
             CornerRadius = new CornerRadius(6),
-            Background = Frozen(Color.FromArgb((byte)(_t.Dark ? 51 : 38), _p.R, _p.G, _p.B)),
+            Background = Frozen(Color.FromArgb((byte)(_theme.Dark ? 51 : 38), _primary.R, _primary.G, _primary.B)),
         });
         _barFill.CornerRadius = new CornerRadius(6);
         _barFill.HorizontalAlignment = HorizontalAlignment.Left;
-        _barFill.Background = new LinearGradientBrush(_p, _s, 0);
-        if (_t.Glow)
-            _barFill.Effect = new DropShadowEffect { Color = _p, BlurRadius = 10, ShadowDepth = 0, Opacity = 0.8 };
+        _barFill.Background = new LinearGradientBrush(_primary, _secondary, 0);
+        if (_theme.Glow)
+            _barFill.Effect = new DropShadowEffect { Color = _primary, BlurRadius = 10, ShadowDepth = 0, Opacity = 0.8 };
         _bar.Children.Add(_barFill);
         // ActualWidth is zero until the bar is laid out and changes on resize, so the fill is
         // recomputed here as well as in Update.
@@ -358,13 +358,13 @@ internal sealed class ThemedCard : Grid
         actions.ColumnDefinitions.Add(new ColumnDefinition());
         actions.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(10) });
         actions.ColumnDefinitions.Add(new ColumnDefinition());
-        var pauseBackground = _t.PauseOutlined
-            ? Frozen(_t.Dark ? Color.FromArgb(0x26, 0xFF, 0xFF, 0xFF) : Color.FromArgb(0xE6, 0xFF, 0xFF, 0xFF))
-            : new LinearGradientBrush(_p, Darker(_p), 90);
-        var pauseForeground = _t.PauseOutlined ? _ink : Frozen(Colors.White);
+        var pauseBackground = _theme.PauseOutlined
+            ? Frozen(_theme.Dark ? Color.FromArgb(0x26, 0xFF, 0xFF, 0xFF) : Color.FromArgb(0xE6, 0xFF, 0xFF, 0xFF))
+            : new LinearGradientBrush(_primary, Darker(_primary), 90);
+        var pauseForeground = _theme.PauseOutlined ? _ink : Frozen(Colors.White);
         Pill(_pause, _pauseText, _pauseGlyph, _labels.Pause, "\uE769",
             pauseBackground, pauseForeground,
-            _t.PauseOutlined ? Frozen(Color.FromArgb(0x80, _p.R, _p.G, _p.B)) : null);
+            _theme.PauseOutlined ? Frozen(Color.FromArgb(0x80, _primary.R, _primary.G, _primary.B)) : null);
         _pause.Click += (_, _) => PauseClicked?.Invoke();
         Pill(_stopButton, _stopText, _stopGlyph, _labels.Stop, "\uE71A",
             new LinearGradientBrush(_stop, Darker(_stop), 90), Frozen(Colors.White), null);
@@ -421,7 +421,7 @@ internal sealed class ThemedCard : Grid
         button.Template = ButtonTemplate(20);
         // Only the outlined pause passes a border, so it alone gets no shadow. Stop always gets
         // one.
-        if (!_t.PauseOutlined || border is null)
+        if (!_theme.PauseOutlined || border is null)
             button.Effect = new DropShadowEffect { Color = Colors.Black, BlurRadius = 8, ShadowDepth = 2, Direction = 270, Opacity = 0.25 };
     }
 
@@ -503,7 +503,7 @@ internal sealed class ThemedCard : Grid
         var h = ActualHeight;
         if (w <= 0 || h <= 0)
             return;
-        switch (_t.Shape)
+        switch (_theme.Shape)
         {
             case CardShape.Cut:
             {
@@ -552,8 +552,8 @@ internal sealed class ThemedCard : Grid
             return;
         // Reseeded on every call so that each resize redraws the same pattern for a theme instead
         // of a new scatter.
-        var random = new Random(_t.Id.GetHashCode());
-        switch (_t.Deco)
+        var random = new Random(_theme.Id.GetHashCode());
+        switch (_theme.Deco)
         {
             case CardDeco.Clouds:
                 // The first cloud group starts 14 px past the left edge, so it is partly drawn
@@ -586,7 +586,7 @@ internal sealed class ThemedCard : Grid
                 Add(new Path
                 {
                     Data = Geometry.Parse(FormattableString.Invariant($"M0,{h} L0,{h - 26} C{w * 0.15},{h - 46} {w * 0.3},{h - 6} {w * 0.45},{h - 24} C{w * 0.6},{h - 42} {w * 0.75},{h - 8} {w},{h - 22} L{w},{h} Z")),
-                    Fill = Frozen(Color.FromArgb(0x30, _p.R, _p.G, _p.B)),
+                    Fill = Frozen(Color.FromArgb(0x30, _primary.R, _primary.G, _primary.B)),
                 }, 0, 0);
                 break;
             case CardDeco.Stars:
@@ -613,7 +613,7 @@ internal sealed class ThemedCard : Grid
                         Height = r,
                         Stroke = Frozen(Color.FromArgb(0x99, 0xFF, 0xFF, 0xFF)),
                         StrokeThickness = 1,
-                        Fill = Frozen(Color.FromArgb(0x26, _s.R, _s.G, _s.B)),
+                        Fill = Frozen(Color.FromArgb(0x26, _secondary.R, _secondary.G, _secondary.B)),
                     }, i % 2 == 0 ? random.NextDouble() * 60 - 12 : w - random.NextDouble() * 60 - 8,
                         random.NextDouble() * h);
                 }
@@ -641,7 +641,7 @@ internal sealed class ThemedCard : Grid
                     Add(new Polygon
                     {
                         Points = points,
-                        Fill = Frozen(Color.FromArgb(0xCC, _p.R, _p.G, _p.B)),
+                        Fill = Frozen(Color.FromArgb(0xCC, _primary.R, _primary.G, _primary.B)),
                     }, offset, h - 22);
                 }
                 break;
@@ -705,7 +705,7 @@ internal sealed class ThemedCard : Grid
     private void DrawRing()
     {
         var p = _percentValue;
-        if (_t.Ring == RingKind.Arc)
+        if (_theme.Ring == RingKind.Arc)
         {
             var stroke = _arc.StrokeThickness;
             // The radius is measured to the middle of the stroke so the stroke stays inside the
@@ -743,9 +743,9 @@ internal sealed class ThemedCard : Grid
         // to 21. The 0.001 stops a product that lands a hair above a whole number from lighting
         // one extra piece.
         var done = (int)Math.Ceiling(p / 100 * count - 0.001);
-        var active = new LinearGradientBrush(_p, _s, 45);
+        var active = new LinearGradientBrush(_primary, _secondary, 45);
         // This must match the track colour used in Ring so unlit pieces keep their look.
-        var idle = Frozen(Color.FromArgb((byte)(_t.Dark ? 51 : 38), _p.R, _p.G, _p.B));
+        var idle = Frozen(Color.FromArgb((byte)(_theme.Dark ? 51 : 38), _primary.R, _primary.G, _primary.B));
         for (var i = 0; i < count; i++)
             ((Shape)_segments.Children[i]).Stroke = i < done ? active : idle;
     }
