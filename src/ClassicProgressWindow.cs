@@ -26,7 +26,7 @@ internal sealed class ClassicProgressWindow : CopyProgressWindow
     private readonly Button _cancel = new(), _show = new(), _toggle = new();
     private readonly DateTime _start = DateTime.UtcNow;
     private List<string> _sources = [];
-    private bool _move, _started, _finished, _failed;
+    private bool _started, _finished, _failed;
     private long _total;
 
     // The system dialog's own colours: green bar, amber while paused, red on an error.
@@ -130,7 +130,6 @@ internal sealed class ClassicProgressWindow : CopyProgressWindow
     /// the sizes and items remaining use it once known.</summary>
     public override void Describe(bool move, IReadOnlyList<string> sources, string destination)
     {
-        _move = move;
         _sources = sources.ToList();
         // "From" names the folder the first item sits in, as the system dialog does.
         var first = _sources.FirstOrDefault() ?? "";

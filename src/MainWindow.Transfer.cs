@@ -228,9 +228,9 @@ public partial class MainWindow
         if (string.IsNullOrEmpty(name)) return null;
         if (group is null) return Path.Combine(folder, name);
         if (!QueueJournal.IsValidGroup(group)) return null;
-        var drives = Path.Combine(folder, group);
-        if (Directory.Exists(drives) && HasReparseAncestor(drives)) return null;
-        return Path.Combine(drives, name);
+        var groupFolder = Path.Combine(folder, group);
+        if (Directory.Exists(groupFolder) && HasReparseAncestor(groupFolder)) return null;
+        return Path.Combine(groupFolder, name);
     }
 
     // همان root در مسیر یکسان می‌گذارد؛ مسیر طولانی را هم پس از نرمال‌سازی می‌سنجیم.
